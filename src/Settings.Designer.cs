@@ -12,5 +12,31 @@ namespace Centra.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.SettingsSerializeAsAttribute(global::System.Configuration.SettingsSerializeAs.Xml)]
+        [global::System.Configuration.DefaultSettingValueAttribute("<ArrayOfString />")]
+        public global::System.Collections.Generic.List<string> Exclusions {
+            get {
+                return ((global::System.Collections.Generic.List<string>)(this["Exclusions"]));
+            }
+            set {
+                this["Exclusions"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.SettingsSerializeAsAttribute(global::System.Configuration.SettingsSerializeAs.Xml)]
+        [global::System.Configuration.DefaultSettingValueAttribute("<ArrayOfCenteredWindowInfo />")]
+        public global::System.Collections.Generic.List<global::Centra.CenteredWindowInfo> RecentWindows {
+            get {
+                return ((global::System.Collections.Generic.List<global::Centra.CenteredWindowInfo>)(this["RecentWindows"]));
+            }
+            set {
+                this["RecentWindows"] = value;
+            }
+        }
     }
 }
