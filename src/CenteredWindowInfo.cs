@@ -8,8 +8,8 @@ namespace Centra
     public sealed class CenteredWindowInfo
     {
         public DateTime When { get; set; }
-        public string Process { get; set; } = "";
-        public string Class { get; set; } = "";
-        public string Title { get; set; } = "";
+        public string Process { get; set; }
+        public string Class { get; set; }
+        public string Title { get; set; }
     }
 }

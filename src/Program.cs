@@ -8,7 +8,6 @@ namespace Centra
         [STAThread]
         internal static void Main()
         {
-            Application.EnableVisualStyles();
             var settings = Properties.Settings.Default;
             using var dlg = new ExclusionsDialog(settings.Exclusions, settings.RecentWindows);
             if (dlg.ShowDialog() != DialogResult.OK) return;
