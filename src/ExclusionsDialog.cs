@@ -88,13 +88,12 @@ namespace Centra
             // Populate recent
             foreach (var rw in recent)
             {
-                var item = new ListViewItem(new[] {
-                rw.When.ToString("yyyy-MM-dd HH:mm:ss"),
-                rw.Process,
-                rw.Class,
-                rw.Title
-            });
-                _lvRecent.Items.Add(item);
+                _lvRecent.Items.Add(new ListViewItem(new[] {
+                    rw.When.ToString("yyyy-MM-dd HH:mm:ss"),
+                    rw.Process,
+                    rw.Class,
+                    rw.Title
+                }));
             }
         }
 
@@ -119,8 +118,7 @@ namespace Centra
             string? s = Prompt("Edit pattern:", current);
             if (!string.IsNullOrWhiteSpace(s))
             {
-                int idx = _lstExclusions.SelectedIndex;
-                _lstExclusions.Items[idx] = s.Trim();
+                _lstExclusions.Items[_lstExclusions.SelectedIndex] = s.Trim();
             }
         }
 
