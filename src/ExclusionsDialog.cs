@@ -108,14 +108,14 @@ namespace Centra
 
         private void AddPattern()
         {
-            string? s = Prompt("Enter exclusion pattern (matches in class or title):", "");
+            var s = Prompt("Enter exclusion pattern (matches in class or title):");
             if (!string.IsNullOrWhiteSpace(s)) _lstExclusions.Items.Add(s.Trim());
         }
 
         private void EditSelectedPattern()
         {
             if (_lstExclusions.SelectedItem is not string current) return;
-            string? s = Prompt("Edit pattern:", current);
+            var s = Prompt("Edit pattern:", current);
             if (!string.IsNullOrWhiteSpace(s))
             {
                 _lstExclusions.Items[_lstExclusions.SelectedIndex] = s.Trim();
